@@ -34,6 +34,12 @@ public abstract class Play
         return GameObject.FindWithTag(tag).GetComponent<T>();
     }
 
+    // The newest active, untagged object of that name, such as a copy made by Instantiate.
+    protected static GameObject Named(string name)
+    {
+        return GameObject.FindGameObjectsWithTag("Untagged").LastOrDefault(o => o.name == name);
+    }
+
     protected static ButtonCanvas Canvas
     {
         get { return Find<ButtonCanvas>("ButtonCanvas"); }
