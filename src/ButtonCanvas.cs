@@ -72,6 +72,7 @@ public class ButtonCanvas : MonoBehaviour
 
         gc = gcObject.GetComponent<GameController>();
         Time.timeScale = 1;
+        Time.fixedDeltaTime = 0.02f;
         scoreAnim = scoreText.gameObject.GetComponent<Animator>();
 
         // A fresh install reads 0, so the first level is shown as 1.
@@ -208,6 +209,7 @@ public class ButtonCanvas : MonoBehaviour
         {
             bestScoreText1.text = "NEW BEST SCORE!!";
             PlayerPrefs.SetInt("BestScore", PlayerPrefs.GetInt("CurrentScore"));
+            bestScoreText2.text = PlayerPrefs.GetInt("BestScore").ToString();
 
             // Scores are reported only on a new best.
             LeaderboardManager.reportScore(PlayerPrefs.GetInt("BestScore"), LeaderboardManager.staticLeaderboardIdForScore);
@@ -246,6 +248,7 @@ public class ButtonCanvas : MonoBehaviour
     public void NextLevel()
     {
         Time.timeScale = 1;
+        Time.fixedDeltaTime = 0.02f;
         PlayerPrefs.SetInt("CurrentLevel", PlayerPrefs.GetInt("CurrentLevel") + 1);
         // Each win lengthens the next level by morePlatformsEachLevel platforms.
         PlayerPrefs.SetInt("LevelLength", PlayerPrefs.GetInt("LevelLength") + gc.morePlatformsEachLevel);

@@ -31,6 +31,10 @@ public class LeaderboardManager : MonoBehaviour {
         }
         staticLeaderboardIdForScore = androidScoreLeaderboard;
         staticLeaderboardIdForLevels = androidLevelsLeaderboard;
+        #if UNITY_IOS
+        staticLeaderboardIdForScore = iosScoreLeaderboard;
+        staticLeaderboardIdForLevels = iosLevelsLeaderboard;
+        #endif
 
   
     }

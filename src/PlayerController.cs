@@ -69,6 +69,7 @@ public class PlayerController : MonoBehaviour
             if (Time.timeScale == 1f || Input.GetMouseButtonDown(0))
             {
                 Time.timeScale = 1f;
+                Time.fixedDeltaTime = 0.02f;
                 slowmotionJump = false;
             }
         }
@@ -176,6 +177,7 @@ public class PlayerController : MonoBehaviour
         if (other.gameObject.tag == "Boundary" && !bc.win)
         {
             Time.timeScale = 1f;
+            Time.fixedDeltaTime = 0.02f;
             bc.Lose();
             rb.isKinematic = true;
             rb.velocity = Vector3.zero;

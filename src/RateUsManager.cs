@@ -203,7 +203,11 @@ public class RateUsManager : MonoBehaviour
     {
 
         Debug.Log("OVER 3 STARS CLICKED");
+        #if UNITY_IOS
+        Application.OpenURL(iOSGameLink);
+        #else
         Application.OpenURL(AndroidGameLink);
+        #endif
         ratePanel.SetActive(false);
         Invoke("waitForThanks", 1);
         setItRated();
@@ -281,7 +285,11 @@ public class RateUsManager : MonoBehaviour
     {
         Debug.Log("Rate App In Store");
 
+        #if UNITY_IOS
+        Application.OpenURL(iOSGameLink);
+        #else
         Application.OpenURL(AndroidGameLink);
+        #endif
     }
     #endregion
 }

@@ -40,6 +40,9 @@ public class RewardedAdsManager : MonoBehaviour
     void Start()
     {
         rewardedAdID = androidRewardedVideo;
+        #if UNITY_IOS
+        rewardedAdID = iosRewardedVideo;
+        #endif
         // Admob is only set up when this flag is on; otherwise Unity Ads is the only source of
         // rewarded videos.
         if (useRewardedVideo)

@@ -216,7 +216,14 @@ public class TimedAdsManager : MonoBehaviour
     {
 
 
+        DestroyInterstital();
+        #if UNITY_IOS
+        interstitial = new InterstitialAd(iOSInterstitial);
+        #else
         interstitial = new InterstitialAd(androidInterstitial);
+        #endif
+        // A failed load clears the flag, so the next interval requests a new ad.
+        interstitial.OnAdFailedToLoad += (sender, args) => adIsLoaded = false;
 
 
         AdRequest request = new AdRequest.Builder().Build();
@@ -233,6 +240,9 @@ public class TimedAdsManager : MonoBehaviour
 
 
         adUnit = androidBanner;
+        #if UNITY_IOS
+        adUnit = iOSBanner;
+        #endif
    
 
         bannerView = new BannerView(adUnit, AdSize.Banner, AdPosition.Bottom);

@@ -66,6 +66,9 @@ namespace GoogleMobileAds.Api
         readonly string adUnitId;
         bool loaded;
 
+        // Never raised: every ad loads.
+        public event EventHandler<AdFailedToLoadEventArgs> OnAdFailedToLoad;
+
         public InterstitialAd(string adUnitId)
         {
             this.adUnitId = adUnitId;

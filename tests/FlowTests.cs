@@ -46,6 +46,7 @@ public class FlowTests : Play
         Assert.True(Canvas.player.activeSelf);
         Assert.Equal("1", Canvas.scoreText.text);
         Assert.Equal(1f, Time.timeScale);
+        Assert.Equal(0.02f, Time.fixedDeltaTime);
     }
 
     [Fact]
@@ -60,6 +61,9 @@ public class FlowTests : Play
         Assert.True(Canvas.watchVideo.activeSelf);
         Do("wait 7");
         Assert.False(Canvas.watchVideo.activeSelf);
+
+        Do("click Restart", "tap", "touch 1", "touch 2", "touch Boundary");
+        Assert.Equal("2", Canvas.bestScoreText2.text);
     }
 
     [Fact]

@@ -64,6 +64,7 @@ public class LevelTests : Play
         Assert.False(Platform(7).transform.GetChild(0).gameObject.activeSelf);
         Do("wait 3.5");
         Assert.Equal(1f, Time.timeScale);
+        Assert.Equal(0.02f, Time.fixedDeltaTime);
     }
 
     [Fact]
