@@ -73,10 +73,9 @@ public class LeaderboardManager : MonoBehaviour {
 
     public static void reportScore(int score, string leaderboardId)
     {
-        long tempScore = ((long)score);
         if (PlayGamesPlatform.Instance.localUser.authenticated)
         {
-            PlayGamesPlatform.Instance.ReportScore(tempScore, leaderboardId, (bool success) =>
+            PlayGamesPlatform.Instance.ReportScore(score, leaderboardId, (bool success) =>
             {
 
                 if (success)
