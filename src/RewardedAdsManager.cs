@@ -171,9 +171,6 @@ public class RewardedAdsManager : MonoBehaviour
     
     public void HandleRewardBasedVideoRewarded(object sender, Reward args)
     {
-        string type = args.Type;
-        double amount = args.Amount;
-
         // Only the flag is set here; the reward itself is granted when the ad closes.
         canRewardTheUser = true;
     }
