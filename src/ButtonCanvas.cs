@@ -156,7 +156,7 @@ public class ButtonCanvas : MonoBehaviour
         {
             // Fill is the share of the starting gap already covered: start gap 100, gap now 25,
             // fill (100 - 25) / 100 = 0.75.
-            sliderImage.fillAmount = ((startingSliderVal - (player.transform.position.x - GameObject.FindGameObjectWithTag("Finish").transform.position.x))) / startingSliderVal;
+            sliderImage.fillAmount = (startingSliderVal - (player.transform.position.x - GameObject.FindGameObjectWithTag("Finish").transform.position.x)) / startingSliderVal;
         }
 
         if (watchVideo.activeSelf == true)
@@ -357,7 +357,7 @@ public class ButtonCanvas : MonoBehaviour
 
     public void InitializeSlider()
     {
-        startingSliderVal = ((player.transform.position.x - GameObject.FindGameObjectWithTag("Finish").transform.position.x));
+        startingSliderVal = player.transform.position.x - GameObject.FindGameObjectWithTag("Finish").transform.position.x;
         sliderLvl1.text = PlayerPrefs.GetInt("CurrentLevel").ToString();
         sliderLvl2.text = (PlayerPrefs.GetInt("CurrentLevel") + 1).ToString();
     }
